@@ -8,7 +8,7 @@ public static class Program
 	public static GameObject sun;
 	public static Light torch;
 	public static Transform view;
-	public static Text score;
+	public static Spawner spawner;
 
 	public static void Main()
 	{
@@ -39,7 +39,7 @@ public static class Program
 		}
 		foreach (Vector3 point in new[] { new Vector3(-15, 0.5f, 0), new Vector3(12, 0.5f, 5), new Vector3(0, 0.5f, -8) })
 		{
-			Make<Transform>("Spawn", "Spawn").position = point;
+			new GameObject("Spawn") { tag = "Spawn" }.transform.position = point;
 		}
 
 		GameObject playerObject = Body("Player", "Player", new Vector3(0, 0.5f, 0));
@@ -78,10 +78,10 @@ public static class Program
 		enemy.AddComponent<Enemy>();
 		enemy.AddComponent<Animator>().controller = new() { ["attack"] = ("Attack", 0.5f) };
 		Weapon(enemy);
-		Spawner spawner = Make<Spawner>("Spawner");
+		spawner = Make<Spawner>("Spawner");
 		spawner.enemyPrefab = Engine.Prefab(enemy);
 		spawner.enemyHealthbar = new GameObject("Enemy health");
-		score = Make<Text>("Score");
+		Text score = Make<Text>("Score");
 		score.text = "Kill Count: 0";
 		spawner.scoreText = score.gameObject;
 
@@ -125,6 +125,7 @@ public static class Program
 		Collider reach = weapon.AddComponent<Collider>();
 		reach.radius = 1.5f;
 		reach.isTrigger = true;
+		reach.enabled = false;
 		weapon.AddComponent<Damage>();
 		Sound(weapon);
 	}
@@ -145,7 +146,7 @@ public static class Program
 		string showing = GameObject.FindWithTag("Day") ? "Day" : GameObject.FindWithTag("Night") ? "Night" : "-";
 		Image battery = player.powerSlider.GetComponent<PowerSlider>().batteryObject.GetComponent<Image>();
 		return $"t={Time.timeSinceLevelLoad:F2} player={player.transform.position} {(player.facingRight ? "right" : "left")}"
-			+ $" health={player.healthSlider.value:F1} power={player.powerSlider.value:F1} battery={battery.sprite.name} \"{score.text}\""
+			+ $" health={player.healthSlider.value:F1} power={player.powerSlider.value:F1} battery={battery.sprite.name} \"{spawner.scoreText.GetComponent<Text>().text}\""
 			+ $" enemies=[{enemies}] sun={sun.transform.position.y:F2} {showing} torch={torch.intensity:F2} camera={view.forward} theEnd={player.theEnd}";
 	}
 }

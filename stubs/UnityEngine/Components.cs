@@ -4,16 +4,10 @@ namespace UnityEngine
 	public class Animator : Component
 	{
 		public Dictionary<string, (string state, float length)> controller = new();
-		string state = "Idle";
+		string state = "Idle", trigger;
 		float remaining;
 
-		public void SetTrigger(string name)
-		{
-			if (state == "Idle" && controller.TryGetValue(name, out var entered))
-			{
-				(state, remaining) = entered;
-			}
-		}
+		public void SetTrigger(string name) => trigger = name;
 
 		public void SetFloat(string name, float value) { }
 		public void SetBool(string name, bool value) { }
@@ -22,7 +16,15 @@ namespace UnityEngine
 
 		internal override void Advance()
 		{
-			if ((remaining -= Engine.step) <= 0) state = "Idle";
+			if (state == "Idle" && trigger != null && controller.TryGetValue(trigger, out var entered))
+			{
+				(state, remaining) = entered;
+				trigger = null;
+			}
+			else if ((remaining -= Engine.step) <= 0)
+			{
+				state = "Idle";
+			}
 		}
 	}
 
