@@ -8,8 +8,8 @@ namespace UnityEngine
 		public const float step = 0.02f;
 		public static Action[] levels;
 		internal static readonly List<GameObject> scene = new();
-		static string[] held = { };
-		static int? pendingLevel;
+		internal static string[] held = { };
+		internal static int? pendingLevel;
 		static HashSet<(Collider, Collider)> overlaps = new();
 
 		public static GameObject Prefab(GameObject original)
@@ -31,7 +31,7 @@ namespace UnityEngine
 		public static void Frame(params string[] keys)
 		{
 			held = keys;
-			List<MonoBehaviour> scripts = Active<MonoBehaviour>().ToList();
+			List<MonoBehaviour> scripts = Active<MonoBehaviour>();
 			foreach (MonoBehaviour script in scripts.Where(s => !s.started))
 			{
 				script.started = true;
@@ -46,9 +46,7 @@ namespace UnityEngine
 			if (pendingLevel is int level) Load(level);
 		}
 
-		internal static bool IsHeld(string key) => held.Contains(key);
-		internal static void RequestLoad(int level) => pendingLevel = level;
-		internal static IEnumerable<T> Active<T>() => scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToList();
+		internal static List<T> Active<T>() => scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToList();
 
 		static void Call(MonoBehaviour script, string message, params object[] arguments)
 		{
@@ -114,13 +112,13 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static bool GetKey(string name) => Engine.IsHeld(name);
+		public static bool GetKey(string name) => Engine.held.Contains(name);
 	}
 
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; }
-		public static void LoadLevel(int index) => Engine.RequestLoad(index);
+		public static void LoadLevel(int index) => Engine.pendingLevel = index;
 	}
 
 	public static class Debug
