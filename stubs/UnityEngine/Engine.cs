@@ -82,13 +82,17 @@ namespace UnityEngine
 					if (a.isTrigger || b.isTrigger)
 					{
 						touching.Add((a, b));
-						if (overlaps.Contains((a, b))) continue;
-						Send(a, "OnTriggerEnter", b);
-						Send(b, "OnTriggerEnter", a);
-						continue;
+						if (!overlaps.Contains((a, b)))
+						{
+							Send(a, "OnTriggerEnter", b);
+							Send(b, "OnTriggerEnter", a);
+						}
 					}
-					Touch(a, b, bodyA, apart.normalized, depth);
-					Touch(b, a, bodyB, -apart.normalized, depth);
+					else
+					{
+						Touch(a, b, bodyA, apart.normalized, depth);
+						Touch(b, a, bodyB, -apart.normalized, depth);
+					}
 				}
 			}
 			overlaps = touching;
