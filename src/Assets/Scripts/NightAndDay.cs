@@ -26,8 +26,8 @@ public class NightAndDay : MonoBehaviour
 	{
 		playerDay = GameObject.FindWithTag("Day");
         playerNight = GameObject.FindWithTag("Night");
-        playerComponent = (Player)player.GetComponent<Player>();
-        specialLight = (Light)GameObject.FindWithTag("SpecialLight").GetComponent<Light>();
+        playerComponent = player.GetComponent<Player>();
+        specialLight = GameObject.FindWithTag("SpecialLight").GetComponent<Light>();
 	}
 
 	public virtual void Update ()
