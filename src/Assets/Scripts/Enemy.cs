@@ -58,9 +58,9 @@ public class Enemy : MonoBehaviour
 			lastHealth = health;
 
 			float scale = Mathf.Max(0, health / 10);
-			Vector3 transform = healthbar.transform.localScale;
-			transform.x = scale;
-			healthbar.transform.localScale = transform;
+			Vector3 localScale = healthbar.transform.localScale;
+			localScale.x = scale;
+			healthbar.transform.localScale = localScale;
 
 			sound.Play();
 
@@ -85,9 +85,9 @@ public class Enemy : MonoBehaviour
 
             // Lower the enemy over time
             float y = Mathf.Lerp(initialY, initialY - 2, curve);
-            Vector3 transform = gameObject.transform.position;
-            transform.y = y;
-            gameObject.transform.position = transform;
+            Vector3 position = gameObject.transform.position;
+            position.y = y;
+            gameObject.transform.position = position;
 
             // Destroy when the sound completes
             if (curve > 0.95f)

@@ -179,8 +179,8 @@ public class Player : MonoBehaviour
 			if (health < lastHealth)
 			{
 				lastHealth = health;
-				AudioSource sound1 = (gameObject.GetComponent("AudioSource") as AudioSource);
-				if (!sound1.isPlaying) sound1.Play();
+				AudioSource sound = (gameObject.GetComponent("AudioSource") as AudioSource);
+				if (!sound.isPlaying) sound.Play();
                 
                 healthSlider.value = Mathf.Max(0, health);
 
@@ -201,10 +201,10 @@ public class Player : MonoBehaviour
 		int t = 0;
 		ContactPoint[] contacts = collisionInfo.contacts;
         while (t < contacts.Length) {
-        	ContactPoint i = contacts[t];
-        	if (i.otherCollider.CompareTag("Ground"))
+        	ContactPoint contact = contacts[t];
+        	if (contact.otherCollider.CompareTag("Ground"))
         	{
-        		groundNormal = i.normal;
+        		groundNormal = contact.normal;
         	}
         	t++;
         }
