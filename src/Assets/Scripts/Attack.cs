@@ -18,7 +18,7 @@ public class Attack : MonoBehaviour
 
 	public virtual void Update ()
 	{
-		Animator animator = (gameObject.GetComponent("Animator")) as Animator;
+		Animator animator = gameObject.GetComponent("Animator") as Animator;
         Player player = (Player)transform.parent.GetComponent(typeof(Player));
         if (Input.GetKey("enter") || Input.GetKey("return"))
         {

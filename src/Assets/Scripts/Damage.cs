@@ -40,7 +40,7 @@ public class Damage : MonoBehaviour
     {
         if (other.CompareTag("Enemy"))
         {
-            other.GetComponent<Enemy>().health = other.GetComponent<Enemy>().health - UnityEngine.Random.Range(maxDamage*0.5f, maxDamage);
+            other.GetComponent<Enemy>().health -= UnityEngine.Random.Range(maxDamage*0.5f, maxDamage);
         }
         if (other.CompareTag("Player"))
         {

@@ -76,7 +76,7 @@ public class Enemy : MonoBehaviour
 
 		if (health < 0)
 		{
-            float curve = sound.time / (sound.clip.length);
+            float curve = sound.time / sound.clip.length;
 
             // Rotate over time till the sound completes
             Vector3 falldirection = Vector3.down;
@@ -84,9 +84,8 @@ public class Enemy : MonoBehaviour
             gameObject.transform.rotation = Quaternion.Lerp(initialRot, fallrotation, Mathf.Log10(1 + curve * 10));
 
             // Lower the enemy over time
-            float y = Mathf.Lerp(initialY, initialY - 2, curve);
             Vector3 position = gameObject.transform.position;
-            position.y = y;
+            position.y = Mathf.Lerp(initialY, initialY - 2, curve);
             gameObject.transform.position = position;
 
             // Destroy when the sound completes

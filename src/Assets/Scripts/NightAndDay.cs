@@ -46,7 +46,7 @@ public class NightAndDay : MonoBehaviour
         sunscreen.GetComponent<Renderer>().material.color = col;
 
         // Dim the special light with the sun
-        specialLight.intensity = ((0.6f + (mult / 0.4f)) / 4.0f);
+        specialLight.intensity = opacity / 4.0f;
         ParticleSystem lightParticles = (ParticleSystem)gameObject.GetComponentInChildren(typeof(ParticleSystem));
         if (specialLight.intensity > 0.7f)
         {

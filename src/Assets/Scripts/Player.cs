@@ -63,7 +63,7 @@ public class Player : MonoBehaviour
 			else if (theEnd == 3)
 			{
 				theEnd = 4;
-				magician = ((GameObject)Instantiate(magician, (gameObject.transform.position + Vector3.down*5), Quaternion.identity));
+				magician = (GameObject)Instantiate(magician, gameObject.transform.position + Vector3.down*5, Quaternion.identity);
 				
                 // Disable night/day cludges
                 GameObject day = GameObject.FindWithTag("Day");
@@ -76,19 +76,16 @@ public class Player : MonoBehaviour
 			}
 			else if (theEnd == 4)
 			{
-				float newY = (gameObject.transform.position.y + 0.1f);
 				Vector3 position = gameObject.transform.position;
-				position.y = newY;
+				position.y += 0.1f;
 				gameObject.transform.position = position;
 
-                float newZ = (gameObject.transform.position.z - 0.025f);
                 position = gameObject.transform.position;
-                position.z = newZ;
+                position.z -= 0.025f;
                 gameObject.transform.position = position;
 				
-				float magicianY = (magician.transform.position.y + 0.2f);
 				Vector3 magicianPosition = magician.transform.position;
-				magicianPosition.y = magicianY;
+				magicianPosition.y += 0.2f;
 				magician.transform.position = magicianPosition;
 				
 				if (magician.transform.position.y > 30)
@@ -105,7 +102,7 @@ public class Player : MonoBehaviour
 			else
 			{
 				// Color to white
-				theEnd = (theEnd + 1);
+				theEnd++;
                 moon.GetComponent<Renderer>().material = bright;
                 sunscreen.GetComponent<Renderer>().material = bright;
 				if (theEnd > 9)
@@ -179,7 +176,7 @@ public class Player : MonoBehaviour
 			if (health < lastHealth)
 			{
 				lastHealth = health;
-				AudioSource sound = (gameObject.GetComponent("AudioSource") as AudioSource);
+				AudioSource sound = gameObject.GetComponent("AudioSource") as AudioSource;
 				if (!sound.isPlaying) sound.Play();
                 
                 healthSlider.value = Mathf.Max(0, health);
@@ -212,7 +209,7 @@ public class Player : MonoBehaviour
 	
 	public virtual void ReceiveDamage (float damage)
 	{
-        health = (health - damage);
+        health -= damage;
         if (specialBar < 100)
         {
             if (health > 50)

@@ -51,7 +51,7 @@ public class Spawner : MonoBehaviour
         }
 
         // spawn enemy at respawn
-		GameObject newenemy = ((GameObject)Instantiate(enemyPrefab, farthestObj.transform.position, Quaternion.identity));
+		GameObject newenemy = (GameObject)Instantiate(enemyPrefab, farthestObj.transform.position, Quaternion.identity);
 		Enemy newenemyscript = newenemy.GetComponent("Enemy") as Enemy;
 		newenemyscript.healthbar = enemyHealthbar;
         newenemyscript.spawner = gameObject;
